@@ -1,0 +1,27 @@
+using torneTec.Common.MessageHandler;
+
+namespace torneTec.PlatformManagement.Platforms.Messages
+{
+    /// <summary>
+    /// This class represents the message to be displayed in case that the start succeeded.
+    /// </summary>
+    public class InfoStartSucceeded : BaseMessage
+    {
+        /// <summary>
+        /// Ctor with mandatory parameters
+        /// </summary>
+        /// <param name="applicationName">The name of the application which should be started</param>
+        /// <param name="platformName">The name of the platform instance of the application</param>
+        public InfoStartSucceeded(object applicationName, object platformName)
+            : base(Severity.Info)
+        {
+            base.ModuleName = "SCALEXIOPlatform";
+            base.MainModuleNumber = 6;
+            base.SubModuleNumber = 1821;
+            base.MessageCode = 3;
+            base.DialogFormat = DialogFormat.OneButtonOk;
+            base.AddParameter(applicationName);
+            base.AddParameter(platformName);
+        }
+    }
+}
