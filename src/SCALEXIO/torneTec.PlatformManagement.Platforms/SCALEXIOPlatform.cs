@@ -20,6 +20,7 @@ using torneTec.PlatformManagement.Foundation.Utils;
 using torneTec.PlatformManagement.PlatformObjects.IOPlatforms;
 using torneTec.Common.ServiceProviderInterfaces;
 using torneTec.Common.MessageHandler;
+using torneTec.Common.MessageHandler.MessageWrapper;
 using torneTec.CmnDSFilterManagerInterfacesLib2;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces.TypeFactories;
@@ -886,6 +887,16 @@ namespace torneTec.PlatformManagement.Platforms
         protected override PlatformNodesBuilder NewPlatformNodesBuilder()
         {
             return new PlatformNodesBuilder(this, FeatureManager, XmlParserInternal, Resources.PlatformNodes);
+        }
+
+        /// <summary>
+        /// Returns a new <see cref="SCALEXIODownloadManager"/> instance.
+        /// </summary>
+        protected override IDownloadManager NewDownloadManager()
+        {
+            SCALEXIODownloadManager downloadManager = new SCALEXIODownloadManager(platformHandle, objectBase, corePMAccess, this, MessageWrapper, null);
+            downloadManager.ApplicationStateChanged += DownloadManager_ApplicationStateChanged;
+            return downloadManager;
         }
         #endregion protected methods
 

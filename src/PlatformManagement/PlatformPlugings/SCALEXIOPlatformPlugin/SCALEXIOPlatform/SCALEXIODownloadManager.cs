@@ -69,7 +69,7 @@ namespace torneTec.PlatformManagement.Platforms
 			ControllableRealTimeApplication app = new ControllableRealTimeApplication(path, name, buildDate.Value);
 			app.ApplicationStateGetterFunctor = () =>
 			{
-				ApplicationState state = ApplicationState.Unkown;
+				ApplicationState state = ApplicationState.Unknown;
 				if (RealTimeApplication.GetApplicationInformation(this.Source, appID, out appInformation).Succeeded && appInformation != null)
 				{
 					int stateValue = (int)appInformation.Apply("State");
@@ -85,7 +85,7 @@ namespace torneTec.PlatformManagement.Platforms
 							state = ApplicationState.Stopped;
 							break;
 						default:
-							state = ApplicationState.Unkown;
+							state = ApplicationState.Unknown;
 							break;
 					}
 				}
@@ -163,11 +163,11 @@ namespace torneTec.PlatformManagement.Platforms
 			IResult result = RealTimeApplication.Download(steerer, Source, application, OnDonwloadProgressed, out appID);
 			if (result.Succeeded)
 			{
-				return PNGDownloadResult.Succeeded;
+				return PNGDownloadResult.Success;
 			}
 			else
 			{
-				return PNGDownloadResult.Failed;
+				return PNGDownloadResult.Error;
 			}
 		}
 
@@ -185,7 +185,7 @@ namespace torneTec.PlatformManagement.Platforms
 
 		public override PNGDownloadResult LoadRealTimeApplication(string application, ISteerer steerer, out IRealTimeApplication loadedApplication)
 		{
-			PNGDownloadResult loadResult = PNGDownloadResult.Succeeded;
+			PNGDownloadResult loadResult = PNGDownloadResult.Success;
 			loadedApplication = null;
 			ulong loadedApplicationID = 0;
 			ulong newLoadedApplicationID = 0;
@@ -218,7 +218,7 @@ namespace torneTec.PlatformManagement.Platforms
 					RealTimeApplication.StartApplication(Source, newLoadedApplicationID);
 				}
 
-				loadResult = PNGDownloadResult.Loaded;
+				loadResult = PNGDownloadResult.Abort;
 			}
 			else
 			{
@@ -227,12 +227,12 @@ namespace torneTec.PlatformManagement.Platforms
 				IResult result = RealTimeApplication.Download(steerer, Source, application, OnDonwloadProgressed, out appID);
 				if (result.Succeeded)
 				{
-					loadResult = PNGDownloadResult.Succeeded;
+					loadResult = PNGDownloadResult.Success;
 					newLoadedApplicationID = appID;
 				}
 				else
 				{
-					loadResult = PNGDownloadResult.Failed;
+					loadResult = PNGDownloadResult.Error;
 				}
 			}
 			if(newLoadedApplicationID != 0)
@@ -279,12 +279,13 @@ namespace torneTec.PlatformManagement.Platforms
 			ulong appId = e.ApplicationId;
 			if (e.Loaded)
 			{
+				reason = ApplicationStateEventReason.Loaded;
 				sourceApp = GetRealTimeApplication(appId) as ControllableRealTimeApplication;
 				
 			}
 			else if (e.Unloaded)
 			{
-				reason = ApplicationStateEventReason.Unload;
+				reason = ApplicationStateEventReason.Unloaded;
 				List<ControllableRealTimeApplication> rtaList = new List<ControllableRealTimeApplication>(loadedApplications);
 				sourceApp = rtaList.FirstOrDefault(x => appId.Equals(x.Source));
 				if (sourceApp != null)

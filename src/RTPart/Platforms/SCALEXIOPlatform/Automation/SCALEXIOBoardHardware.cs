@@ -4,7 +4,6 @@ namespace torneTec.PlatformManagement.Platforms.Automation
   using System.Runtime.InteropServices;
 
   using torneTec.Common.Automation;
-  using torneTec.Common.Diagnostics;
   using torneTec.InterfaceDefinitions.PlatformManagement;
   using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
   using torneTec.PlatformManagement.Automation;
