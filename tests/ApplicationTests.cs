@@ -125,7 +125,7 @@ namespace torneTec.PlatformManagement.Tests
             Assert.False(application.Start());
             Assert.False(application.Stop());
             Assert.False(application.Unload());
-            Assert.Equal(ApplicationState.Unknown, application.State);
+            Assert.Equal(ApplicationState.Unkown, application.State);
             string output = Host.Output.ToString();
             foreach (string message in new[] { "InfoStartSucceeded", "InfoStopSucceeded", "InfoUnloadSucceeded", "ErrorStartFailed", "ErrorStopFailed", "ErrorUnloadFailed" })
             {

@@ -8,7 +8,7 @@ using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 
 namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
 {
-    public enum PNGDownloadResult { Success, Error, Abort }
+    public enum PNGDownloadResult { Succeeded, Failed, Loaded }
 
     public enum ApplicationStateEventReason { None, Loaded, Unloaded, Use }
 

@@ -142,7 +142,7 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.Internal
 
 namespace torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces
 {
-    public enum ApplicationState { Unknown = 0, Unloaded = 1, Loaded = 2, Running = 3, Stopped = 4, Paused = 5 }
+    public enum ApplicationState { Unkown = 0, Unloaded = 1, Loaded = 2, Running = 3, Stopped = 4, Paused = 5 }
 
     [Flags]
     public enum LoadOption

@@ -786,7 +786,7 @@ namespace torneTec.PlatformManagement.Platforms
                             IRealTimeApplication controllableRTApp = null;
                             PNGDownloadResult downloadResult = DownloadManagerInternal.LoadRealTimeApplication(applicationFullPath, steerer, out controllableRTApp);
 
-                            if (downloadResult == PNGDownloadResult.Success)
+                            if (downloadResult == PNGDownloadResult.Succeeded)
                             {
                                 UpdateProperties(new torneTec.Common.Foundation.BasicDataStructures.Enumerable.EmptyEnumerable<string>());
                                 VerificationHelper.Verify();
@@ -797,7 +797,7 @@ namespace torneTec.PlatformManagement.Platforms
 
                                 MessageWrapper.Submit(NewMessageWithModuleName(new InfoDownloadSucceeded(applicationFullPath), PoName));
                             }
-                            else if (downloadResult == PNGDownloadResult.Error)
+                            else if (downloadResult == PNGDownloadResult.Failed)
                             {
                                 finishTransactionFunctor(platformName, applicationFullPath);
 
@@ -805,7 +805,7 @@ namespace torneTec.PlatformManagement.Platforms
                             }
                             else
                             {
-                                if (downloadResult == PNGDownloadResult.Abort)
+                                if (downloadResult == PNGDownloadResult.Loaded)
                                 {
                                     result = controllableRTApp != null ? controllableRTApp : null;
 
@@ -1241,7 +1241,7 @@ namespace torneTec.PlatformManagement.Platforms
 
         private static ApplicationState GetApplicationState( IHardwareNode node )
         {
-            ApplicationState state = ApplicationState.Unknown;
+            ApplicationState state = ApplicationState.Unkown;
 
             AdvancedHardwareNode<IObjectBase> advNode = node as AdvancedHardwareNode<IObjectBase>;
             if (advNode != null)

@@ -69,7 +69,7 @@ namespace torneTec.PlatformManagement.Platforms
 			ControllableRealTimeApplication app = new ControllableRealTimeApplication(path, name, buildDate.Value);
 			app.ApplicationStateGetterFunctor = () =>
 			{
-				ApplicationState state = ApplicationState.Unknown;
+				ApplicationState state = ApplicationState.Unkown;
 				if (RealTimeApplication.GetApplicationInformation(this.Source, appID, out appInformation).Succeeded && appInformation != null)
 				{
 					int stateValue = (int)appInformation.Apply("State");
@@ -85,7 +85,7 @@ namespace torneTec.PlatformManagement.Platforms
 							state = ApplicationState.Stopped;
 							break;
 						default:
-							state = ApplicationState.Unknown;
+							state = ApplicationState.Unkown;
 							break;
 					}
 				}
@@ -163,11 +163,11 @@ namespace torneTec.PlatformManagement.Platforms
 			IResult result = RealTimeApplication.Download(steerer, Source, application, OnDonwloadProgressed, out appID);
 			if (result.Succeeded)
 			{
-				return PNGDownloadResult.Success;
+				return PNGDownloadResult.Succeeded;
 			}
 			else
 			{
-				return PNGDownloadResult.Error;
+				return PNGDownloadResult.Failed;
 			}
 		}
 
@@ -185,7 +185,7 @@ namespace torneTec.PlatformManagement.Platforms
 
 		public override PNGDownloadResult LoadRealTimeApplication(string application, ISteerer steerer, out IRealTimeApplication loadedApplication)
 		{
-			PNGDownloadResult loadResult = PNGDownloadResult.Success;
+			PNGDownloadResult loadResult = PNGDownloadResult.Succeeded;
 			loadedApplication = null;
 			ulong loadedApplicationID = 0;
 			ulong newLoadedApplicationID = 0;
@@ -218,7 +218,7 @@ namespace torneTec.PlatformManagement.Platforms
 					RealTimeApplication.StartApplication(Source, newLoadedApplicationID);
 				}
 
-				loadResult = PNGDownloadResult.Abort;
+				loadResult = PNGDownloadResult.Loaded;
 			}
 			else
 			{
@@ -227,12 +227,12 @@ namespace torneTec.PlatformManagement.Platforms
 				IResult result = RealTimeApplication.Download(steerer, Source, application, OnDonwloadProgressed, out appID);
 				if (result.Succeeded)
 				{
-					loadResult = PNGDownloadResult.Success;
+					loadResult = PNGDownloadResult.Succeeded;
 					newLoadedApplicationID = appID;
 				}
 				else
 				{
-					loadResult = PNGDownloadResult.Error;
+					loadResult = PNGDownloadResult.Failed;
 				}
 			}
 			if(newLoadedApplicationID != 0)
