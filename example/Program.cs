@@ -68,6 +68,7 @@ namespace torneTec.PlatformManagement.Example
     {
         private static readonly int[] PlatformMenuIds = { 1, 4, 5, 7 };
         private static readonly int[] ApplicationMenuIds = { 20, 21, 22 };
+        private static IControllableRealTimeApplication2 lastApplication;
 
         public static int Main(string[] args)
         {
@@ -163,7 +164,9 @@ namespace torneTec.PlatformManagement.Example
 
         private static void Application(SCALEXIOPlatform platform, string action)
         {
-            IControllableRealTimeApplication2 application = platform.RTApplications.Item(0) as IControllableRealTimeApplication2;
+            // The application object stays in hand after its application is unloaded, as a client's would.
+            IControllableRealTimeApplication2 application = platform.RTApplications.Item(0) as IControllableRealTimeApplication2 ?? lastApplication;
+            lastApplication = application;
             if (application == null)
             {
                 Console.WriteLine("no application loaded");
