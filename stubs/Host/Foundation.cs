@@ -1,5 +1,6 @@
 // Stand-in for the host framework's foundation libraries (functors, forests, results, object factory,
-// STA invoker, message handler) and for the COM message dispatch server. Not the real host code.
+// STA invoker, message handler) and for the COM message dispatch server, whose class is not registered
+// here: creating it throws COMException REGDB_E_CLASSNOTREG, as on Windows without that server. Not the real host code.
 using System;
 using System.Collections;
 using System.Collections.Generic;
