@@ -142,13 +142,11 @@ namespace torneTec.Common.Automation
         }
     }
 
-    /// <summary>Marks the current thread as running an automation call while it lives.</summary>
+    /// <summary>Brackets an automation call; nothing in the stand-ins depends on it being set.</summary>
     public sealed class AutomationFlag : IDisposable
     {
-        [ThreadStatic] private static int depth;
-        public AutomationFlag(bool set) { if (set) depth++; this.set = set; }
-        private readonly bool set;
-        public void Dispose() { if (set) depth--; }
+        public AutomationFlag(bool set) { }
+        public void Dispose() { }
     }
 }
 
