@@ -5,6 +5,9 @@ using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 using torneTec.PlatformManagement.Example;
 using torneTec.PlatformManagement.Platforms;
+using TorneTec.Hbc.Data;
+using TorneTec.Hbc.Data.Helpers.Helpers;
+using torneTec.DataAccessDataAccess;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -103,6 +106,16 @@ namespace torneTec.PlatformManagement.Tests
             host.Features.ViewProvider.SetView(PlatformView.Assembly);
             Assert.Equal("SCALEXIO Rack(Angle Unit A,Angle Unit B,DS2601 Signal Measurement Board,DS2655 FPGA Base Board,"
                 + "DS6001 Processor Board(vehicle(VehicleDynamics,Powertrain)),DS6011 IOCNET Link Board)", Tree(host.Platform.PlatformTree));
+
+            // A subsidiary added in the assembly view resynchronizes the hardware tree.
+            using (TransactionHelper.CreateWriteTransaction(host.Access))
+            {
+                IObjectBase unit = host.Access.CreateObject();
+                host.Access.SetValue(unit, "HardwareType", "SmartAngleUnits");
+                host.Access.SetValue(unit, "Name", "Angle Unit C");
+                Relation.ToSubsidiary(host.Access).AddChild((IObjectBase)host.CreationInfo.CreationInfo["ObjectBase"], unit);
+            }
+            Assert.Single(host.Platform.FindNodes(node => node.Name == "Angle Unit C"));
             host.Features.ViewProvider.SetView(PlatformView.Network);
             Assert.Equal("DS6001 Processor Board(vehicle(VehicleDynamics,Powertrain),DS6011 IOCNET Link Board("
                 + "DS2601 Signal Measurement Board(Analog In 1,Analog In 2),DS2655 FPGA Base Board(Digital In 1)))", Tree(host.Platform.PlatformTree));

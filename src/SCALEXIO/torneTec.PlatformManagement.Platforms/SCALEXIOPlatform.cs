@@ -1960,11 +1960,13 @@ namespace torneTec.PlatformManagement.Platforms
             if (platformView == PlatformView.Assembly)
             {
                 raToHardwareTopology.Changed += relationAccessor_Changed;
+                raToSubsidiary.Changed += relationAccessor_Changed;
                 raToConnectedNodes.Changed -= relationAccessor_Changed;
             }
             else
             {
                 raToHardwareTopology.Changed -= relationAccessor_Changed;
+                raToSubsidiary.Changed -= relationAccessor_Changed;
                 raToConnectedNodes.Changed += relationAccessor_Changed;
             }
 
