@@ -354,7 +354,7 @@ namespace torneTec.PlatformManagement.Platforms
         /// <summary>
         /// Marks the transaction as closed.
         /// </summary>
-        private void TransactionAspect_Changed(Access t1, TransactionEndEventArgs t2)
+        private void TransactionAspect_Changed(Access sender, TransactionEndEventArgs e)
         {
             transactionClosed = true;
         }
@@ -362,7 +362,7 @@ namespace torneTec.PlatformManagement.Platforms
         /// <summary>
         /// Sets the visibility of the applications
         /// </summary>
-        private void RtpTopology_Changed(Common.Foundation.BasicDataStructureInterfaces.IForest<IObjectBase> t1, Common.Foundation.BasicDataStructureInterfaces.ForestChangedEventArgs<IObjectBase> t2)
+        private void RtpTopology_Changed(IForest<IObjectBase> sender, ForestChangedEventArgs<IObjectBase> e)
         {
             RemoveApplicationNodes();
 
@@ -381,7 +381,7 @@ namespace torneTec.PlatformManagement.Platforms
             }
         }
 
-        private void raToRealTimeApplicationPartInstances_Changed(Common.Foundation.BasicDataStructureInterfaces.IForest<IObjectBase> t1, Common.Foundation.BasicDataStructureInterfaces.ForestChangedEventArgs<IObjectBase> t2)
+        private void raToRealTimeApplicationPartInstances_Changed(IForest<IObjectBase> sender, ForestChangedEventArgs<IObjectBase> e)
         {
             IEnumerable<IHardwareNode> applicationNodes = FindNodes(
                 delegate (IHardwareNode node)
@@ -424,7 +424,7 @@ namespace torneTec.PlatformManagement.Platforms
         /// <summary>
         /// Sets the status of the application
         /// </summary>
-        private void RtaState_Changed(object t1, PropertyChangedEventArgs<IObjectBase, int> t2)
+        private void RtaState_Changed(object sender, PropertyChangedEventArgs<IObjectBase, int> e)
         {
             IEnumerable<IHardwareNode> applicationNodes = FindNodes( delegate( IHardwareNode node )
                 { 
@@ -463,12 +463,12 @@ namespace torneTec.PlatformManagement.Platforms
         /// <summary>
         /// This function resynchrinize the hardware node
         /// </summary>
-        private void relationAccessor_Changed(IForest<IObjectBase> t1, ForestChangedEventArgs<IObjectBase> t2)
+        private void relationAccessor_Changed(IForest<IObjectBase> sender, ForestChangedEventArgs<IObjectBase> e)
         {
             if (!transactionClosed)
                 return;
 
-            if (t2.ChildrenChanged != null)
+            if (e.ChildrenChanged != null)
             {
                 transactionClosed = false;
                 SmartHardwareNodesBuilder builder = HardwareNodesBuilderInternal as SmartHardwareNodesBuilder;
@@ -1778,11 +1778,11 @@ namespace torneTec.PlatformManagement.Platforms
         /// Checks the value t be written into the property list file
         /// </summary>
         /// <param name="sPropertyName"></param>
-        /// <param name="t"></param>
-        bool CheckValueToWriteIntoSupportFile(string sPropertyName, object t)
+        /// <param name="value"></param>
+        bool CheckValueToWriteIntoSupportFile(string sPropertyName, object value)
         {
             bool writeProperty = true;
-            if ( (t != null) && ( t.ToString().Equals("") && sPropertyName.Equals("Application") ) )
+            if ( (value != null) && ( value.ToString().Equals("") && sPropertyName.Equals("Application") ) )
             {
                 writeProperty = false;
             }

@@ -100,13 +100,13 @@ namespace torneTec.PlatformManagement.Platforms
 
         #region PlatformAccessPlatform Event Handling
 
-        private void relationAccessorPlatforms_Changed(IForest<IObjectBase> t1, ForestChangedEventArgs<IObjectBase> t2)
+        private void relationAccessorPlatforms_Changed(IForest<IObjectBase> sender, ForestChangedEventArgs<IObjectBase> e)
         {
             Debug.WriteLine("[SCALEXIO Verification] SCALEXIOVerificationHelper.relationAccessorPlatforms_Changed");
 
             lock (syncObject)
             {
-                if (t2.TopNodesChanged)
+                if (e.TopNodesChanged)
                 {
                     IObjectBase platformEntity = AccessPlatformSynchronisation.GetPlatformEntity(platformHandle, accessPlatformSyncronizer);
 
