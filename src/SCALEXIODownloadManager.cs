@@ -91,11 +91,10 @@ namespace torneTec.PlatformManagement.Platforms
 				}
 				return state;
 			};
-			app.IdGetterFunctor = () => { return appID == 0 ? 0 : appID; };
+			app.IdGetterFunctor = () => { return appID; };
 			app.StartFunctor = () => 
 			{
-				bool succeed = false;
-				succeed = RealTimeApplication.StartApplication(Source, app.ID).Succeeded;
+				bool succeed = RealTimeApplication.StartApplication(Source, app.ID).Succeeded;
 				if(succeed)
 				{
 					MessageWrapper.Submit(BasePlatformNG.NewMessageWithModuleName(new InfoStartSucceeded(app.Name, OwnerPlatform.PoName), OwnerPlatform.PoName));
@@ -108,8 +107,7 @@ namespace torneTec.PlatformManagement.Platforms
 			};
 			app.StopFunctor = () =>
 			{
-				bool succeed = false;
-				succeed = RealTimeApplication.StopApplication(Source, app.ID).Succeeded;
+				bool succeed = RealTimeApplication.StopApplication(Source, app.ID).Succeeded;
 				if (succeed)
 				{
 					MessageWrapper.Submit(BasePlatformNG.NewMessageWithModuleName(new InfoStopSucceeded(app.Name, OwnerPlatform.PoName), OwnerPlatform.PoName));
@@ -122,8 +120,7 @@ namespace torneTec.PlatformManagement.Platforms
 			};
 			app.UnloadFunctor = () =>
 			{
-				bool succeed = false;
-				succeed = RealTimeApplication.UnloadApplication(Source, app.ID).Succeeded;
+				bool succeed = RealTimeApplication.UnloadApplication(Source, app.ID).Succeeded;
 				if (succeed)
 				{
 					MessageWrapper.Submit(BasePlatformNG.NewMessageWithModuleName(new InfoUnloadSucceeded(app.Name, OwnerPlatform.PoName), OwnerPlatform.PoName));
@@ -146,7 +143,7 @@ namespace torneTec.PlatformManagement.Platforms
 						if(RealTimeApplication.GetApplicationPartInformation(Source, partId, out appInformation).Succeeded && appInformation != null)
 						{
 							string partName = appInformation.Apply("Name") as string;
-							parts.Add(new RealTimeApplicationPart((ulong)partId, partName));
+							parts.Add(new RealTimeApplicationPart(partId, partName));
 						}
 					}
 				}

@@ -584,7 +584,7 @@ namespace torneTec.PlatformManagement.Platforms
                 filterManager.RemoveFilter(filterId);
                 
                 // Release
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(filterManager);
+                Marshal.ReleaseComObject(filterManager);
                 filterManager = null;
             }
             
@@ -603,7 +603,7 @@ namespace torneTec.PlatformManagement.Platforms
                 }
                 
                 // Release
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(messageDispatcher);
+                Marshal.ReleaseComObject(messageDispatcher);
                 messageDispatcher = null;
             }
 
@@ -670,7 +670,7 @@ namespace torneTec.PlatformManagement.Platforms
                     LoadOption loadOption = LoadOption.ForcedOffline;
 
                     // The application is already loaded, ask the user if there should be a reload
-                    DialogResultCode userAnswer = (DialogResultCode)MessageWrapper.Submit(NewMessageWithModuleName(new QuestReload(filePath, controllableRtApp.State.ToString(), this.OwnerPlatform.PoName), this.OwnerPlatform.PoName));
+                    DialogResultCode userAnswer = MessageWrapper.Submit(NewMessageWithModuleName(new QuestReload(filePath, controllableRtApp.State.ToString(), this.OwnerPlatform.PoName), this.OwnerPlatform.PoName));
                     if (userAnswer == DialogResultCode.Yes)
                     {
                         this.LoadRTApplication(filePath, loadOption, false);
@@ -685,7 +685,7 @@ namespace torneTec.PlatformManagement.Platforms
         /// </summary>
         protected override IRealTimeApplication LoadRTApplication(string applicationFullPath, LoadOption options, bool silent)
         {
-            using (TransactionHelperAdvanced transaction = new TransactionHelperAdvanced(FeatureManager as InterfaceDefinitions.PlatformManagement.ITransactionState, TransactionType.Exclusive, MessageWrapper, silent))
+            using (TransactionHelperAdvanced transaction = new TransactionHelperAdvanced(FeatureManager as ITransactionState, TransactionType.Exclusive, MessageWrapper, silent))
             {
                 bool isRequestSuccessful = transaction.RequestTransaction(new string[] { this.PoName });
                 if (isRequestSuccessful)
@@ -791,7 +791,7 @@ namespace torneTec.PlatformManagement.Platforms
                                 UpdateProperties(new torneTec.Common.Foundation.BasicDataStructures.Enumerable.EmptyEnumerable<string>());
                                 VerificationHelper.Verify();
 
-                                result = controllableRTApp != null ? controllableRTApp : null;
+                                result = controllableRTApp;
 
                                 finishTransactionFunctor(platformName, applicationFullPath);
 
@@ -807,7 +807,7 @@ namespace torneTec.PlatformManagement.Platforms
                             {
                                 if (downloadResult == PNGDownloadResult.Loaded)
                                 {
-                                    result = controllableRTApp != null ? controllableRTApp : null;
+                                    result = controllableRTApp;
 
                                     if (result == null)
                                     {
@@ -1226,7 +1226,7 @@ namespace torneTec.PlatformManagement.Platforms
                             retVal = RealTimeApplication.StopApplication(platformHandle, id).Succeeded;
                             break;
                         case (int)ApplicationState.Unloaded:
-                            DialogResultCode userAnswer = (DialogResultCode)MessageWrapper.Submit(NewMessageWithModuleName(new QuestUnload(advNode.GetProperty("ApplicationName").ToString(), advNode.GetProperty("ApplicationState").ToString()), this.PoName));
+                            DialogResultCode userAnswer = MessageWrapper.Submit(NewMessageWithModuleName(new QuestUnload(advNode.GetProperty("ApplicationName").ToString(), advNode.GetProperty("ApplicationState").ToString()), this.PoName));
                             if (userAnswer == DialogResultCode.Yes)
                             {
                                 retVal = RealTimeApplication.UnloadApplication(platformHandle, id).Succeeded;
@@ -1520,7 +1520,7 @@ namespace torneTec.PlatformManagement.Platforms
         #region disposing
         protected override void Dispose(bool disposing)
         {
-            if (base.Disposed == true)
+            if (base.Disposed)
             {
                 return;
             }
@@ -1648,7 +1648,7 @@ namespace torneTec.PlatformManagement.Platforms
                 platformParentNodes.AppendChild(childNode);
             }
 
-            string sPlatformType = (ProvidedPlatformType.ToString() != null) ? ProvidedPlatformType.ToString() : string.Empty;
+            string sPlatformType = ProvidedPlatformType.ToString();
 
             m_parser = new PlatformXmlParser(PlatformObjects.Properties.Resources.SupportInfoFile);
             IHardwareNode node = null;

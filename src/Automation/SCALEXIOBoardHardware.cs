@@ -51,7 +51,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
         IHardwareNode prHardwareNode = base.GetProcessorNode();
         if (prHardwareNode != null)
         {
-          IHardwareProperty property = ((IHardwareProperties)prHardwareNode).GetProperty("ProcessorType");
+          IHardwareProperty property = prHardwareNode.GetProperty("ProcessorType");
           if (property != null)
           {
             ret = property.Value as string;
@@ -77,7 +77,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
         IHardwareNode prHardwareNode = base.GetProcessorNode();
         if (prHardwareNode != null)
         {
-          IHardwareProperty property = ((IHardwareProperties)prHardwareNode).GetProperty("FlashDriveSize");
+          IHardwareProperty property = prHardwareNode.GetProperty("FlashDriveSize");
           if (property != null)
           {
             ret = Convert.ToInt32(property.Value);
@@ -103,7 +103,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
         IHardwareNode prHardwareNode = base.GetProcessorNode();
         if (prHardwareNode != null)
         {
-          IHardwareProperty property = ((IHardwareProperties)prHardwareNode).GetProperty("ProcessorFrequency");
+          IHardwareProperty property = prHardwareNode.GetProperty("ProcessorFrequency");
           if (property != null)
           {
             ret = Convert.ToDouble(property.Value);
@@ -129,7 +129,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
         IHardwareNode prHardwareNode = base.GetProcessorNode();
         if (prHardwareNode != null)
         {
-          IHardwareProperty property = ((IHardwareProperties)prHardwareNode).GetProperty("MainboardVersion");
+          IHardwareProperty property = prHardwareNode.GetProperty("MainboardVersion");
           if (property != null)
           {
             ret = property.Value as string;
@@ -155,7 +155,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
         IHardwareNode prHardwareNode = base.GetProcessorNode();
         if (prHardwareNode != null)
         {
-          IHardwareProperty property = ((IHardwareProperties)prHardwareNode).GetProperty("GlobalRAMSize");
+          IHardwareProperty property = prHardwareNode.GetProperty("GlobalRAMSize");
           if (property != null)
           {
             ret = Convert.ToInt32(property.Value);

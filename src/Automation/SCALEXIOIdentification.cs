@@ -124,7 +124,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 
                 if (processorNode != null)
                 {
-                    PlatformInterfaces.IHardwareProperty boardInfo = ((PlatformInterfaces.IHardwareProperties)processorNode).GetProperty("MainboardType");
+                    PlatformInterfaces.IHardwareProperty boardInfo = processorNode.GetProperty("MainboardType");
 
                     if (boardInfo != null)
                     {
