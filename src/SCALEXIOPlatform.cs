@@ -434,7 +434,7 @@ namespace torneTec.PlatformManagement.Platforms
             
             foreach ( AdvancedHardwareNode<IObjectBase> applicationNode in applicationNodes )
             {
-                if (dataAccessorRtaState.GetValue(applicationNode.Source) == 3)
+                if (dataAccessorRtaState.GetValue(applicationNode.Source) == (int)RealTimeApplication.ApplicationState.Running)
                 {
                     try
                     {
@@ -443,7 +443,7 @@ namespace torneTec.PlatformManagement.Platforms
                     catch (Exception)
                     { }
                 }
-                else if (dataAccessorRtaState.GetValue(applicationNode.Source) == 4)
+                else if (dataAccessorRtaState.GetValue(applicationNode.Source) == (int)RealTimeApplication.ApplicationState.Stopped)
                 {
                     try
                     {
