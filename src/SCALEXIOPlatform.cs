@@ -1847,25 +1847,11 @@ namespace torneTec.PlatformManagement.Platforms
         {
             add
             {
-                EventHandler<RTPEventArgs> handler = this.RealTimeApplicationLoadedInternal;
-                EventHandler<RTPEventArgs> assumedHandler;
-                do
-                {
-                    assumedHandler = handler;
-                    EventHandler<RTPEventArgs> newEventHandler = (EventHandler<RTPEventArgs>)System.Delegate.Combine(assumedHandler, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<RTPEventArgs>>(ref this.RealTimeApplicationLoadedInternal, newEventHandler, assumedHandler);
-                } while (handler != assumedHandler);
+                RealTimeApplicationLoadedInternal += value;
             }
             remove
             {
-                EventHandler<RTPEventArgs> handler = this.RealTimeApplicationLoadedInternal;
-                EventHandler<RTPEventArgs> assumedHandler;
-                do
-                {
-                    assumedHandler = handler;
-                    EventHandler<RTPEventArgs> newEventHandler = (EventHandler<RTPEventArgs>)System.Delegate.Remove(assumedHandler, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<RTPEventArgs>>(ref this.RealTimeApplicationLoadedInternal, newEventHandler, assumedHandler);
-                } while (handler != assumedHandler);
+                RealTimeApplicationLoadedInternal -= value;
             }
         }
         /// <summary>
@@ -1875,25 +1861,11 @@ namespace torneTec.PlatformManagement.Platforms
         {
             add
             {
-                EventHandler<RTPEventArgs> handler = this.RealTimeApplicationStartedInternal;
-                EventHandler<RTPEventArgs> assumedHandler;
-                do
-                {
-                    assumedHandler = handler;
-                    EventHandler<RTPEventArgs> newEventHandler = (EventHandler<RTPEventArgs>)System.Delegate.Combine(assumedHandler, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<RTPEventArgs>>(ref this.RealTimeApplicationStartedInternal, newEventHandler, assumedHandler);
-                } while (handler != assumedHandler);
+                RealTimeApplicationStartedInternal += value;
             }
             remove
             {
-                EventHandler<RTPEventArgs> handler = this.RealTimeApplicationStartedInternal;
-                EventHandler<RTPEventArgs> assumedHandler;
-                do
-                {
-                    assumedHandler = handler;
-                    EventHandler<RTPEventArgs> newEventHandler = (EventHandler<RTPEventArgs>)System.Delegate.Remove(assumedHandler, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<RTPEventArgs>>(ref this.RealTimeApplicationStartedInternal, newEventHandler, assumedHandler);
-                } while (handler != assumedHandler);
+                RealTimeApplicationStartedInternal -= value;
             }
         }
         /// <summary>
@@ -1903,25 +1875,11 @@ namespace torneTec.PlatformManagement.Platforms
         {
             add
             {
-                EventHandler<RTPEventArgs> handler = this.RealTimeApplicationStoppedInternal;
-                EventHandler<RTPEventArgs> assumedHandler;
-                do
-                {
-                    assumedHandler = handler;
-                    EventHandler<RTPEventArgs> newEventHandler = (EventHandler<RTPEventArgs>)System.Delegate.Combine(assumedHandler, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<RTPEventArgs>>(ref this.RealTimeApplicationStoppedInternal, newEventHandler, assumedHandler);
-                } while (handler != assumedHandler);
+                RealTimeApplicationStoppedInternal += value;
             }
             remove
             {
-                EventHandler<RTPEventArgs> handler = this.RealTimeApplicationStoppedInternal;
-                EventHandler<RTPEventArgs> assumedHandler;
-                do
-                {
-                    assumedHandler = handler;
-                    EventHandler<RTPEventArgs> newEventHandler = (EventHandler<RTPEventArgs>)System.Delegate.Remove(assumedHandler, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<RTPEventArgs>>(ref this.RealTimeApplicationStoppedInternal, newEventHandler, assumedHandler);
-                } while (handler != assumedHandler);
+                RealTimeApplicationStoppedInternal -= value;
             }
         }
         /// <summary>
@@ -1931,25 +1889,11 @@ namespace torneTec.PlatformManagement.Platforms
         {
             add
             {
-                EventHandler<RTPEventArgs> handler = this.RealTimeApplicationUnloadedInternal;
-                EventHandler<RTPEventArgs> assumedHandler;
-                do
-                {
-                    assumedHandler = handler;
-                    EventHandler<RTPEventArgs> newEventHandler = (EventHandler<RTPEventArgs>)System.Delegate.Combine(assumedHandler, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<RTPEventArgs>>(ref this.RealTimeApplicationUnloadedInternal, newEventHandler, assumedHandler);
-                } while (handler != assumedHandler);
+                RealTimeApplicationUnloadedInternal += value;
             }
             remove
             {
-                EventHandler<RTPEventArgs> handler = this.RealTimeApplicationUnloadedInternal;
-                EventHandler<RTPEventArgs> assumedHandler;
-                do
-                {
-                    assumedHandler = handler;
-                    EventHandler<RTPEventArgs> newEventHandler = (EventHandler<RTPEventArgs>)System.Delegate.Remove(assumedHandler, value);
-                    handler = System.Threading.Interlocked.CompareExchange<EventHandler<RTPEventArgs>>(ref this.RealTimeApplicationUnloadedInternal, newEventHandler, assumedHandler);
-                } while (handler != assumedHandler);
+                RealTimeApplicationUnloadedInternal -= value;
             }
         }
         #endregion
