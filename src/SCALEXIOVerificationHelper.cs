@@ -19,8 +19,8 @@ namespace torneTec.PlatformManagement.Platforms
     public sealed class SCALEXIOVerificationHelper : PlatformVerificationHelper
     {
         private IDisposable platformHandle = null;
-        private TorneTec.Hbc.Data.Access corePMAccess;
-        private TorneTec.Hbc.Data.IRelationAccessor relationAccessorPlatforms;
+        private Access corePMAccess;
+        private IRelationAccessor relationAccessorPlatforms;
         private IDisposable accessPlatformSyncronizer;
 
         private bool systemVisible = true;
@@ -34,7 +34,7 @@ namespace torneTec.PlatformManagement.Platforms
         /// Initializes a new instance of the <see cref="SCALEXIOVerificationHelper"/> class.
         /// </summary>
         /// <param name="owner">Instance of the owner platform.</param>
-        public SCALEXIOVerificationHelper(IPlatformObject owner, bool autoSynchronize, IObjectFactory typeFactory, double timeSpan, IDisposable platformHandle, TorneTec.Hbc.Data.Access corePMAccess, IDisposable accessPlatformSyncronizer):
+        public SCALEXIOVerificationHelper(IPlatformObject owner, bool autoSynchronize, IObjectFactory typeFactory, double timeSpan, IDisposable platformHandle, Access corePMAccess, IDisposable accessPlatformSyncronizer):
             base(owner)
         {
             this.platformHandle = platformHandle;
@@ -42,7 +42,7 @@ namespace torneTec.PlatformManagement.Platforms
             this.accessPlatformSyncronizer = accessPlatformSyncronizer;
 
             if (this.corePMAccess != null)
-                relationAccessorPlatforms = torneTec.DataAccessDataAccess.Relation.Platforms(corePMAccess);
+                relationAccessorPlatforms = Relation.Platforms(corePMAccess);
 
             IPlatformInformation infoOwner = owner as IPlatformInformation;
 
@@ -67,7 +67,7 @@ namespace torneTec.PlatformManagement.Platforms
 
             if (relationAccessorPlatforms != null)
             {
-                relationAccessorPlatforms.Changed -= new VoidFunctor<IForest<IObjectBase>, ForestChangedEventArgs<IObjectBase>>(relationAccessorPlatforms_Changed);
+                relationAccessorPlatforms.Changed -= relationAccessorPlatforms_Changed;
                 relationAccessorPlatforms = null;
             }
 
@@ -91,7 +91,7 @@ namespace torneTec.PlatformManagement.Platforms
                 {
                     using (TorneTec.Hbc.Data.Helpers.Helpers.TransactionHelper.CreateReadTransaction(corePMAccess))
                     {
-                        relationAccessorPlatforms.Changed += new VoidFunctor<IForest<IObjectBase>, ForestChangedEventArgs<IObjectBase>>(relationAccessorPlatforms_Changed);
+                        relationAccessorPlatforms.Changed += relationAccessorPlatforms_Changed;
                         var topPlatform = relationAccessorPlatforms.TopNodes;
                     }
                 }
@@ -115,7 +115,7 @@ namespace torneTec.PlatformManagement.Platforms
                         SystemVisible = false;
 
                         platformHandle = null;
-                        relationAccessorPlatforms.Changed -= new VoidFunctor<IForest<IObjectBase>, ForestChangedEventArgs<IObjectBase>>(relationAccessorPlatforms_Changed);
+                        relationAccessorPlatforms.Changed -= relationAccessorPlatforms_Changed;
 
                         // SCALEXIO plattform has to come back on the same IP address!
                         IPAddress ip = null;
@@ -128,12 +128,12 @@ namespace torneTec.PlatformManagement.Platforms
 
         private void RegisterOnNewPlatform(IPAddress ip)
         {
-            Platform.RegisterOnNewPlatform(ip, new Action<Platform.NewPlatformEventArgs>(OnNewPlatform));
+            Platform.RegisterOnNewPlatform(ip, OnNewPlatform);
         }
 
         private void UnregisterOnNewPlatform(IPAddress ip)
         {
-            Platform.UnregisterOnNewPlatform(ip, new Action<Platform.NewPlatformEventArgs>(OnNewPlatform));
+            Platform.UnregisterOnNewPlatform(ip, OnNewPlatform);
         }
 
         #endregion
@@ -187,7 +187,7 @@ namespace torneTec.PlatformManagement.Platforms
 
                             UnregisterOnNewPlatform(ip);
 
-                            relationAccessorPlatforms.Changed += new VoidFunctor<IForest<IObjectBase>, ForestChangedEventArgs<IObjectBase>>(relationAccessorPlatforms_Changed);
+                            relationAccessorPlatforms.Changed += relationAccessorPlatforms_Changed;
                         }
                     }
                 }

@@ -21,7 +21,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
         {
             this.PortAddress = 0;
             this.ProcessorName = string.Empty;
-            ((System.Collections.Generic.IDictionary<string, object>)this.Configuration).Clear();
+            this.Configuration.Clear();
         }
 
         public override PlatformType Type => PlatformType.SCALEXIO;
