@@ -1,4 +1,4 @@
-// The start: a console program that does the host's part for the SCALEXIO platform plug-in and no more.
+// A console program that does the host's part for the SCALEXIO platform plug-in and no more.
 // It runs on the stand-ins in stubs/ (host framework, data access layer and a simulated SCALEXIO system).
 using System;
 using System.Collections.Generic;

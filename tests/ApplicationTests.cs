@@ -8,7 +8,7 @@ using Xunit;
 
 namespace torneTec.PlatformManagement.Tests
 {
-    /// <summary>Jobs 2 to 6: loading, reloading, controlled loading and controlling applications.</summary>
+    /// <summary>Loading, reloading, controlled loading and controlling applications.</summary>
     public class ApplicationTests
     {
         private readonly ExampleHost host = Host.Start();

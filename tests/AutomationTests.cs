@@ -6,7 +6,7 @@ using Xunit;
 
 namespace torneTec.PlatformManagement.Tests
 {
-    /// <summary>Jobs 7 to 9 and 14: automation information, platform information, register info, connection.</summary>
+    /// <summary>Automation information, platform information, register info, connection.</summary>
     public class AutomationTests
     {
         [Fact]

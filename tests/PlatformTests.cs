@@ -14,7 +14,7 @@ using Xunit;
 
 namespace torneTec.PlatformManagement.Tests
 {
-    /// <summary>Jobs 1 and 10 to 13: creation, menus, support info, I/O boards, tree and view.</summary>
+    /// <summary>Creation, menus, support info, I/O boards, tree and view.</summary>
     public class PlatformTests
     {
         [Fact]
