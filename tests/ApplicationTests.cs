@@ -70,7 +70,7 @@ namespace torneTec.PlatformManagement.Tests
             host.Platform.InvokeMenuCommand(board, 4);
             Assert.Equal(firstId, Application.ID);
             host.Platform.InvokeMenuCommand(board, 4);
-            Assert.Contains("QuestReload", Host.Output.ToString());
+            Assert.Contains("Question QuestReload", Host.Output.ToString());
             Assert.NotEqual(firstId, Application.ID);
             Assert.Equal(new[] { "loaded engine", "unloaded engine", "loaded engine" }, events);
         }

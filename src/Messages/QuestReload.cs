@@ -14,7 +14,7 @@ namespace torneTec.PlatformManagement.Platforms.Messages
         /// <param name="state">The current state of the application</param>
         /// <param name="platformname">The name of the platform instance of the application</param>
         public QuestReload(string applicationname, string state, string platformname)
-            : base(Severity.Info)
+            : base(Severity.Question)
         {
             base.ModuleName = "SCALEXIOPlatform";
             base.MainModuleNumber = 6;
