@@ -1540,6 +1540,11 @@ namespace torneTec.PlatformManagement.Platforms
                     raToRealTimeApplicationInstances = null;
                 }
 
+                if (raToRealTimeApplicationPartInstances != null)
+                {
+                    raToRealTimeApplicationPartInstances.Changed -= raToRealTimeApplicationPartInstances_Changed;
+                }
+
                 if (dataAccessorRtaState != null)
                 {
                     dataAccessorRtaState.Changed -= RtaState_Changed;

@@ -4,6 +4,7 @@ using System.Xml;
 using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 using torneTec.PlatformManagement.Example;
+using torneTec.PlatformManagement.PlatformObjects.HardwareNodes;
 using torneTec.PlatformManagement.Platforms;
 using TorneTec.Hbc.Data;
 using TorneTec.Hbc.Data.Helpers.Helpers;
@@ -119,6 +120,15 @@ namespace torneTec.PlatformManagement.Tests
             host.Features.ViewProvider.SetView(PlatformView.Network);
             Assert.Equal("DS6001 Processor Board(vehicle(VehicleDynamics,Powertrain),DS6011 IOCNET Link Board("
                 + "DS2601 Signal Measurement Board(Analog In 1,Analog In 2),DS2655 FPGA Base Board(Digital In 1)))", Tree(host.Platform.PlatformTree));
+
+            // A disposed platform no longer follows the application parts.
+            AdvancedHardwareNode<IObjectBase> application = (AdvancedHardwareNode<IObjectBase>)host.Node("Application");
+            host.Platform.Dispose();
+            using (TransactionHelper.CreateWriteTransaction(host.Access))
+            {
+                Relation.ToRealTimeApplicationPartInstances(host.Access).AddChild(application.Source, host.Access.CreateObject());
+            }
+            Assert.Equal(2, application.Children.Count());
         }
 
         [Fact]
