@@ -53,7 +53,7 @@ namespace torneTec.PlatformManagement.Platforms
 			DateTime? buildDate = new DateTime?();
 
 			IFunction<string, object> appInformation = null;
-			if (!RealTimeApplication.GetApplicationInformation(Source, appID, out appInformation).Succeeded && appInformation == null)
+			if (!RealTimeApplication.GetApplicationInformation(Source, appID, out appInformation).Succeeded || appInformation == null)
 			{
 				return null;
 			}
@@ -235,6 +235,10 @@ namespace torneTec.PlatformManagement.Platforms
 			if(newLoadedApplicationID != 0)
 			{
 				loadedApplication = GetRealTimeApplication(newLoadedApplicationID);
+				if (loadedApplication == null && loadResult == PNGDownloadResult.Succeeded)
+				{
+					loadResult = PNGDownloadResult.Failed;
+				}
 			}	
 			return loadResult;
 		}
@@ -318,7 +322,7 @@ namespace torneTec.PlatformManagement.Platforms
 		{
 			lock (lockObject)
 			{
-				return loadedApplications.Add(application);
+				return application != null && loadedApplications.Add(application);
 			}
 		}
 
