@@ -42,8 +42,11 @@ namespace torneTec.PlatformManagement.Platforms
 
 		public override IEnumerable<IRealTimeApplication> GetLoadedApplications()
 		{
-			List<ControllableRealTimeApplication> lList = new List<ControllableRealTimeApplication>(loadedApplications);
-			return lList.Cast<IRealTimeApplication>();
+			lock (lockObject)
+			{
+				List<ControllableRealTimeApplication> lList = new List<ControllableRealTimeApplication>(loadedApplications);
+				return lList.Cast<IRealTimeApplication>();
+			}
 		}
 
 		private ControllableRealTimeApplication CreateApplicationObject(ulong appID)
@@ -287,7 +290,11 @@ namespace torneTec.PlatformManagement.Platforms
 			else if (e.Unloaded)
 			{
 				reason = ApplicationStateEventReason.Unloaded;
-				List<ControllableRealTimeApplication> rtaList = new List<ControllableRealTimeApplication>(loadedApplications);
+				List<ControllableRealTimeApplication> rtaList;
+				lock (lockObject)
+				{
+					rtaList = new List<ControllableRealTimeApplication>(loadedApplications);
+				}
 				sourceApp = rtaList.FirstOrDefault(x => appId.Equals(x.Source));
 				if (sourceApp != null)
 				{
@@ -303,8 +310,11 @@ namespace torneTec.PlatformManagement.Platforms
 				try
 				{
 					reason = ApplicationStateEventReason.Use;
-					List<ControllableRealTimeApplication> rtaList = new List<ControllableRealTimeApplication>(loadedApplications);
-					sourceApp = rtaList.FirstOrDefault(x => appId.Equals(x.Source));
+					lock (lockObject)
+					{
+						List<ControllableRealTimeApplication> rtaList = new List<ControllableRealTimeApplication>(loadedApplications);
+						sourceApp = rtaList.FirstOrDefault(x => appId.Equals(x.Source));
+					}
 				}
 				catch (Exception) 
 				{
@@ -338,7 +348,10 @@ namespace torneTec.PlatformManagement.Platforms
 		{
 			if (!Disposed)
 			{
-				loadedApplications.Clear();
+				lock (lockObject)
+				{
+					loadedApplications.Clear();
+				}
 				if (this.progressEventHandler != null) DownloadProgressed -= this.progressEventHandler;
 				if (Source != null)
 				{
